@@ -43,8 +43,9 @@ namespace HexCalculator
                             Console.WriteLine("Неправильный ввод, Выберите измерение из представленных (B, KB, MB, GB, TB).");
                             Console.WriteLine();
                             // Clearing isParsed makes the outer do-while ask for this value and
-                            // its unit again, without advancing i.
+                            // its unit again, without advancing i or using the bad unit.
                             isParsed = false;
+                            continue;
                         }
 
                         // convert

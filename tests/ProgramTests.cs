@@ -74,5 +74,13 @@ namespace HexCalculator.Tests
             Assert.Equal(new[] { "5120" }, Results(output));
         }
 
+        [Fact]
+        public void UnknownUnitAsksForTheValueAgain()
+        {
+            var output = Run("1", "5", "xb", "5", "kb", "", "2", "5", "b", "3", "xb", "3", "b", "0", "e");
+            Assert.Equal(new[] { "5120", "8" }, Results(output));
+            Assert.Contains("Итоговое сложение всех результатов в байтах: 8\n", output);
+            Assert.Equal(2, Count(output, "Введите значение 2:"));
+        }
     }
 }
