@@ -106,8 +106,8 @@ namespace HexCalculator
                                     Console.WriteLine($"[{k}] {operations[k]}");
                                 }
                             } while (!int.TryParse(Console.ReadLine(), out mathType) || (mathType < 0 || mathType >= operations.Length));
-                            // Each pair starts from zero, and both of its values are applied to
-                            // result in turn.
+                            // The pair's first value is the starting result, and the chosen
+                            // operation applies the second value to it.
                             long result = 0;
                             // calc
                             for (int k = 0; k < 2; k++, index++)
@@ -126,6 +126,11 @@ namespace HexCalculator
                                     case "TB":
                                         values[index] *= 1024L * 1024L * 1024L * 1024L;
                                         break;
+                                }
+                                if (k == 0)
+                                {
+                                    result = values[index];
+                                    continue;
                                 }
                                 switch (operations[mathType])
                                 {

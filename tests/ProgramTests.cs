@@ -50,6 +50,17 @@ namespace HexCalculator.Tests
         }
 
         [Fact]
+        public void PairOperationsApplyTheSecondValueToTheFirst()
+        {
+            var output = Run("14", "6", "b", "3", "b", "0", "6", "b", "3", "b", "1", "6", "b", "3", "b", "2",
+                "6", "b", "3", "b", "9", "3", "6", "kb", "3", "b", "2", "3", "b", "6", "b", "1", "6", "b", "0", "b", "3", "e");
+            Assert.Equal(new[] { "9", "3", "18", "2", "18432", "-3", "6" }, Results(output));
+            Assert.Contains("Результат в HEX: 0x4800\n", output);
+            Assert.Contains("Результат в HEX: 0xfffffffffffffffd\n", output);
+            Assert.Equal(8, Count(output, "[3] Разделить"));
+        }
+
+        [Fact]
         public void RoundTotalSumsThePairResults()
         {
             var output = Run("5", "1", "kb", "2", "b", "0", "3", "b", "4", "b", "0", "9", "b", "e");
