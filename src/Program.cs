@@ -13,9 +13,9 @@ namespace HexCalculator
             do
             {
                 Console.Write("Введите количество значений: ");
-            } while (!int.TryParse(Console.ReadLine(), out amount));
-            // A negative count makes this array allocation throw, and zero skips the loop so only
-            // the zero total is printed.
+            } while (!int.TryParse(Console.ReadLine(), out amount) || amount < 0);
+            // A negative count is asked again, and zero skips the loop so only the zero total is
+            // printed.
             long[] values = new long[amount];
             string[] dimensions = new string[amount];
             long fullresult = 0;

@@ -76,10 +76,10 @@ namespace HexCalculator.Tests
         }
 
         [Fact]
-        public void CountAndValueThatAreNotNumbersAreAskedAgain()
+        public void CountThatIsNotANumberOrNegativeAndValueThatIsNotANumberAreAskedAgain()
         {
-            var output = Run("x", "1", "y", "5", "kb", "e");
-            Assert.Equal(2, Count(output, "Введите количество значений:"));
+            var output = Run("x", "-1", "1", "y", "5", "kb", "e");
+            Assert.Equal(3, Count(output, "Введите количество значений:"));
             Assert.Equal(2, Count(output, "Введите значение 1:"));
             Assert.Equal(new[] { "5120" }, Results(output));
         }
